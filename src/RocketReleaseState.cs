@@ -16,6 +16,7 @@ public class RocketReleaseState : RocketBaseState
         rocket.GetComponent<Rigidbody2D>().WakeUp();
         rocket.SetColliders(true);
         rocket.isReleased = true;
+        ResourcePool.Fetch("Rocket Trail", rocket.transform.position, rocket.transform.rotation, rocket.transform.parent).GetComponent<RocketTrail>().Boot(rocket);
     }
 	public override void Update ()
 	{

@@ -1,0 +1,6 @@
+public enum PurchaseResult
+{
+	None,
+	Failed,
+	Purchased,
+}
