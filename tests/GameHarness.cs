@@ -67,7 +67,7 @@ public class GameHarness : IDisposable
 		Until(() => State.Contains("GameBootState") && Find<ScreenHome>() != null && !Find<ScreenHome>().InTransition() && Find<ScreenHome>().ScreenIndex() == 0, 10, "home");
 		Run(3.5f);
 		Do(() => Find<ScreenHome>().ClickStart());
-		Until(() => State.Contains("GamePlayState"), 10, "play");
+		Until(() => State.Contains("GamePlayState") && Logic.activeRocket != null, 10, "play");
 	}
 
 	public Rocket Active => (Rocket)Logic.activeRocket;

@@ -24,4 +24,39 @@ public class JobTests
 		Assert.Equal("34", home.txtScoreTop[0].GetComponent<UILabel>().text);
 		Assert.Equal(1f, home.imgScoreTop[0].alpha);
 	}
+
+	[Fact]
+	public void TapToStart_LeavesHomeAndBeginsALevel()
+	{
+		using var game = new GameHarness();
+		game.StartPlaying();
+		Assert.False(game.Any<ScreenHome>().IsActive());
+		Assert.True(game.Find<ScreenHUD>().IsActive());
+		Assert.NotNull(game.Logic.blockActive);
+		Assert.InRange(0, game.Logic.blockActive.levelMin, game.Logic.blockActive.levelMax);
+	}
+
+	[Fact]
+	public void Play_AWellTimedLaunchHitsAndAClearedLevelLeadsToTheNext()
+	{
+		using var game = new GameHarness();
+		game.StartPlaying();
+		LevelBlock first = game.Logic.blockActive;
+		Rocket rocket = game.Active;
+		game.Until(() => game.Logic.clusterList.All(c => c.GetComponent<Collider2D>().enabled), 5, "the clusters");
+		Assert.Equal(Vector3.one, rocket.transform.localScale);
+		game.AimAndLaunch();
+		game.Until(() => game.Logic.rocketHits == 1, 2, "the hit");
+		Assert.Equal("01", game.Find<ScreenHUD>().txtScore.text);
+		Assert.True(game.Logic.clusterList.Count(c => c.isHit) == 1);
+		if (game.Logic.rocketList.Count > 1)
+		{
+			game.Until(() => game.Active != rocket, 2, "the next rocket");
+			Assert.True(game.Active.isFocused);
+		}
+		game.ClearLevel();
+		game.Until(() => game.State.Contains("GamePlayState"), 10, "the next level");
+		Assert.NotSame(first, game.Logic.blockActive);
+		Assert.True(game.Logic.rocketHits >= 1);
+	}
 }
