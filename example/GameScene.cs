@@ -73,6 +73,8 @@ public static class GameScene
 		Transform t = menu.transform;
 		menu.background = Add<UITexture>("Background", t);
 		menu.list = Add<UIGrid>("List", t);
+		// Off the screen's right edge until the screen slides left to open the menu.
+		menu.list.transform.localPosition = new Vector3(450, 0, 0);
 		Transform l = menu.list.transform;
 		menu.btnUnlock = Button<UISprite>("Unlock", l, menu.ClickUnlock);
 		menu.btnMaster = Button<UISprite>("Master", l, menu.ClickMastermode);

@@ -116,6 +116,25 @@ public static class Program
 		return System.Convert.ChangeType(text, type, Inv);
 	}
 
+	static bool InView(Vector3 p)
+	{
+		Camera cam = Camera.main;
+		return Math.Abs(p.x) <= cam.orthographicSize * cam.aspect + 1e-4f && Math.Abs(p.y) <= cam.orthographicSize + 1e-4f;
+	}
+
+	// As NGUI draws it: a widget's alpha times that of the widgets and panels above it.
+	static float Alpha(Transform t)
+	{
+		float a = 1f;
+		for (; t != null; t = t.parent)
+		{
+			UIWidget w = t.GetComponent<UIWidget>();
+			UIPanel p = t.GetComponent<UIPanel>();
+			a *= (w != null ? w.alpha : 1f) * (p != null ? p.alpha : 1f);
+		}
+		return a;
+	}
+
 	/// <summary>The game state, the active screens, the visible texts and, in play, the rockets and clusters.</summary>
 	public static string Show()
 	{
@@ -124,8 +143,8 @@ public static class Program
 		sb.AppendLine("state: " + (logic != null ? logic.state.Trim() : "-") + (logic != null ? ", hits: " + logic.rocketHits : ""));
 		sb.AppendLine("screens: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)).OfType<IScreens>().Select(s => s.GetType().Name)));
 		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType(typeof(UILabel)).Cast<UILabel>())
-			if (label.alpha > 0 && !string.IsNullOrEmpty(label.text))
-				sb.AppendLine(string.Format(Inv, "  {0}: \"{1}\" (alpha {2:F2})", label.name, label.text.Replace("\n", " "), label.alpha));
+			if (Alpha(label.transform) > 0 && !string.IsNullOrEmpty(label.text) && InView(label.transform.position))
+				sb.AppendLine(string.Format(Inv, "  {0}: \"{1}\" (alpha {2:F2})", label.name, label.text.Replace("\n", " "), Alpha(label.transform)));
 		if (VoxelBusters.NativePlugins.UI.OpenDialog != null)
 			sb.AppendLine("dialog: " + VoxelBusters.NativePlugins.UI.OpenDialog.Title);
 		if (logic != null && logic.state.Contains("Play") && logic.rocketList != null)
