@@ -145,6 +145,8 @@ public static class Program
 		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType(typeof(UILabel)).Cast<UILabel>())
 			if (Alpha(label.transform) > 0 && !string.IsNullOrEmpty(label.text) && InView(label.transform.position))
 				sb.AppendLine(string.Format(Inv, "  {0}: \"{1}\" (alpha {2:F2})", label.name, label.text.Replace("\n", " "), Alpha(label.transform)));
+		foreach (string drawn in Host.GuiDrawn)
+			sb.AppendLine("  debug panel " + drawn);
 		if (VoxelBusters.NativePlugins.UI.OpenDialog != null)
 			sb.AppendLine("dialog: " + VoxelBusters.NativePlugins.UI.OpenDialog.Title);
 		if (logic != null && logic.state.Contains("Play") && logic.rocketList != null)
