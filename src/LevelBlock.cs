@@ -76,7 +76,7 @@ public class LevelBlock : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Unhit clusters and unlaunched rockets finish, then everything pooled goes back to the pool.
+	/// Unhit clusters and unlaunched rockets finish: their state machines take them away.
 	/// </summary>
 	public void Hide()
 	{
@@ -105,11 +105,6 @@ public class LevelBlock : MonoBehaviour
 
 		yield return new WaitForSeconds(fadeTime);
 
-		foreach (GameObject go in PooledChildren())
-		{
-			ResourcePool.ReturnManually(go);
-		}
-
 		outTransition = false;
 	}
 
@@ -125,17 +120,6 @@ public class LevelBlock : MonoBehaviour
 		int number = 0;
 		int.TryParse(digits, out number);
 		return number;
-	}
-
-	private List<GameObject> PooledChildren()
-	{
-		List<GameObject> list = new List<GameObject>();
-		foreach (Transform child in transform)
-		{
-			if (ResourcePool.resourceTypes.ContainsKey(child.gameObject))
-				list.Add(child.gameObject);
-		}
-		return list;
 	}
 
 	// the block's own widgets, not those of the pooled objects under it
