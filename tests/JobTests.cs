@@ -46,9 +46,11 @@ public class JobTests
 		game.Until(() => game.Logic.clusterList.All(c => c.GetComponent<Collider2D>().enabled), 5, "the clusters");
 		Assert.Equal(Vector3.one, rocket.transform.localScale);
 		game.AimAndLaunch();
+		Assert.Single(ResourcePool.objectsOnLand["Rocket Trail"]);
 		game.Until(() => game.Logic.rocketHits == 1, 2, "the hit");
 		Assert.Equal("01", game.Find<ScreenHUD>().txtScore.text);
 		Assert.True(game.Logic.clusterList.Count(c => c.isHit) == 1);
+		game.Until(() => ResourcePool.objectsOnLand["Rocket Trail"].Count == 0, 2, "the trail back in the pool");
 		if (game.Logic.rocketList.Count > 1)
 		{
 			game.Until(() => game.Active != rocket, 2, "the next rocket");
