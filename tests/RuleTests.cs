@@ -8,7 +8,7 @@ using Xunit;
 /// <summary>The rules, branches and error paths the jobs rest on.</summary>
 public class RuleTests
 {
-	const string Seen = "HAS_STARTED\t1\nGDPRConsent\t1\n";
+	const string Seen = "HAS_STARTED\t1\nGDPRConsent\t1\nLANGUAGE\tEnglish\n";
 
 	static GameHarness Game(string prefs = "", int seed = 1)
 	{
