@@ -35,6 +35,10 @@ public class GameHarness : IDisposable
 
 	public void Dispose() { File.Delete(prefsFile); }
 
+	/// <summary>Saved progress: not the first launch, privacy answered, English; plus "KEY\tVALUE" lines.</summary>
+	public static Action<string> Saved(params string[] lines) => file => File.WriteAllText(file,
+		string.Join("\n", new[] { "HAS_STARTED\t1", "GDPRConsent\t1", "AnalyticsAllowed\t1", "LANGUAGE\tEnglish" }.Concat(lines)) + "\n");
+
 	public GameLogic Logic => UnityEngine.Object.FindObjectOfType<GameLogic>();
 	public string State => Logic.state;
 	public T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
@@ -112,6 +116,19 @@ public class GameHarness : IDisposable
 			left.Remove(c);
 		}
 		return true;
+	}
+
+	/// <summary>Waits until the active rocket can be launched with no unhit cluster near its line of flight, then taps.</summary>
+	public void LaunchAstray()
+	{
+		Until(() => Active != null && !Active.isReleased && Active.isInteractionEnabled && Active.GetComponent<Renderer>().isVisible
+			&& Logic.clusterList.All(c => c.GetComponent<Collider2D>().enabled || c.isHit) && Logic.clusterList.All(c =>
+			{
+				Vector3 dir = (Active.transform.right * -1).normalized, d = c.transform.position - Active.transform.position;
+				float t = Vector3.Dot(d, dir);
+				return c.isHit || t < 0 || (d - dir * t).magnitude > 0.4f;
+			}), 20, "an aim that misses");
+		Do(() => Find<ScreenHUD>().ClickTrigger());
 	}
 
 	/// <summary>Launches well-timed rockets until the level ends.</summary>

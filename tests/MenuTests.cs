@@ -9,10 +9,6 @@ using Xunit;
 /// <summary>Side menu, completion and master mode, privacy, back key, debug panel and native messages.</summary>
 public class MenuTests
 {
-	// Not the first launch, consent given, English whatever the machine's language; plus extra keys.
-	static Action<string> Seed(params string[] keys) => file => File.WriteAllText(file,
-		string.Join("\n", new[] { "HAS_STARTED 1", "GDPRConsent 1", "AnalyticsAllowed 1", "LANGUAGE English" }.Concat(keys).Select(k => k.Replace(' ', '\t'))) + "\n");
-
 	static ScreenHome Home(GameHarness game)
 	{
 		game.Until(() => game.State.Contains("GameBootState") && game.Find<ScreenHome>() != null && !game.Find<ScreenHome>().InTransition(), 10, "home");
@@ -35,14 +31,7 @@ public class MenuTests
 	// Launches the active rocket while it aims well clear of every cluster, then waits for the score screen.
 	static ScreenScore Miss(GameHarness game)
 	{
-		game.Until(() => game.Active != null && !game.Active.isReleased && game.Active.isInteractionEnabled && game.Active.GetComponent<Renderer>().isVisible
-			&& game.Logic.clusterList.All(c => c.GetComponent<Collider2D>().enabled || c.isHit) && game.Logic.clusterList.All(c =>
-			{
-				Vector3 dir = (game.Active.transform.right * -1).normalized, d = c.transform.position - game.Active.transform.position;
-				float t = Vector3.Dot(d, dir);
-				return t < 0 || (d - dir * t).magnitude > 0.4f;
-			}), 20, "an aim that misses");
-		game.Do(() => game.Find<ScreenHUD>().ClickTrigger());
+		game.LaunchAstray();
 		game.Until(() => game.Find<ScreenScore>() != null && !game.Find<ScreenScore>().InTransition(), 15, "the score screen");
 		game.Run(1f);
 		return game.Find<ScreenScore>();
@@ -51,7 +40,7 @@ public class MenuTests
 	[Fact]
 	public void SideMenu_ButtonOpens_SwipeAndBackClose_BackOnHomeQuits()
 	{
-		using var game = new GameHarness(Seed());
+		using var game = new GameHarness(GameHarness.Saved());
 		ScreenHome home = Home(game);
 		ScreenSideMenu menu = home.sideMenu;
 		game.Do(home.ClickMenu);
@@ -77,7 +66,7 @@ public class MenuTests
 	[Fact]
 	public void SideMenu_SwedishChangesTheTexts_ClearProgressAsksThenClearsAllButTheUnlock()
 	{
-		using var game = new GameHarness(Seed("SCORE_CURRENT 12", "SCORE_TOP 30", "UNLOCKED_AD 1"));
+		using var game = new GameHarness(GameHarness.Saved("SCORE_CURRENT\t12", "SCORE_TOP\t30", "UNLOCKED_AD\t1"));
 		ScreenHome home = Home(game);
 		ScreenSideMenu menu = home.sideMenu;
 		game.Do(home.ClickMenu);
@@ -106,7 +95,7 @@ public class MenuTests
 	[Fact]
 	public void SideMenu_EffectsAndMusicTogglesAreStored_GetInTouchOpensTheLink()
 	{
-		using var game = new GameHarness(Seed());
+		using var game = new GameHarness(GameHarness.Saved());
 		ScreenHome home = Home(game);
 		ScreenSideMenu menu = home.sideMenu;
 		AudioSource music = GameObject.Find("Music").GetComponent<AudioSource>();
@@ -133,7 +122,7 @@ public class MenuTests
 	[Fact]
 	public void Reaching99Hits_ShowsTheCompleteScreen_Top99_MasterModeOn()
 	{
-		using var game = new GameHarness(Seed("SCORE_CURRENT 97"));
+		using var game = new GameHarness(GameHarness.Saved("SCORE_CURRENT\t97"));
 		game.StartPlaying();
 		Assert.Equal(97, game.Logic.rocketHits);
 		game.ClearLevel();
@@ -151,7 +140,7 @@ public class MenuTests
 	[Fact]
 	public void MasterScreen_ShowsProgress_SwappingModeThenClosingRestartsTheGame()
 	{
-		using var game = new GameHarness(Seed("MASTERMODE 1", "MASTER_INDEX 3"));
+		using var game = new GameHarness(GameHarness.Saved("MASTERMODE\t1", "MASTER_INDEX\t3"));
 		ScreenHome home = Home(game);
 		Assert.Equal(1.5f - 0.08f * 3, game.Logic.rocketMoveSpeedDefault, 4);
 		game.Do(home.ClickMenu);
@@ -174,7 +163,7 @@ public class MenuTests
 	[Fact]
 	public void MasterPlay_UsesTheIndexSpeedAndSprites_AndItsOwnTopScore()
 	{
-		using var game = new GameHarness(Seed("MASTERMODE 1", "MASTER_INDEX 2", "SCORE_TOP 50", "SCORE_TOP_MASTER 5"));
+		using var game = new GameHarness(GameHarness.Saved("MASTERMODE\t1", "MASTER_INDEX\t2", "SCORE_TOP\t50", "SCORE_TOP_MASTER\t5"));
 		Home(game);
 		Assert.Equal(1.5f - 0.08f * 2, game.Logic.rocketMoveSpeedDefault, 4);
 		game.Logic.rocketDebugLevel = 30; // the inspector's preset level
@@ -195,7 +184,7 @@ public class MenuTests
 	[Fact]
 	public void PrivacySettings_BothTogglesFlipAndAreStored_TheAdSdkIsToldOfConsent()
 	{
-		using var game = new GameHarness(Seed());
+		using var game = new GameHarness(GameHarness.Saved());
 		ScreenHome home = Home(game);
 		var gdpr = game.Any<GDPRManagerScript>();
 		game.Do(home.ClickMenu);
@@ -223,7 +212,7 @@ public class MenuTests
 	[Fact]
 	public void BackKey_PausesTheHud_ScoreScreenLeftSwipeOpensTheMenu_BackClosesIt_ThenRestarts()
 	{
-		using var game = new GameHarness(Seed("SCORE_CURRENT 5"));
+		using var game = new GameHarness(GameHarness.Saved("SCORE_CURRENT\t5"));
 		game.StartPlaying();
 		game.Run(1.5f);
 		Back(game);
@@ -246,7 +235,7 @@ public class MenuTests
 	[Fact]
 	public void DebugPanel_SetValueStoresTheBlockStartAndRestartsThere_ClearAllDataClears()
 	{
-		using var game = new GameHarness(Seed());
+		using var game = new GameHarness(GameHarness.Saved());
 		Home(game);
 		game.Find<TmpDebugRocketStart>().show = true;
 		Host.SetGuiSlider(25);
@@ -266,7 +255,7 @@ public class MenuTests
 	[Fact]
 	public void NativeMessages_TvTapOnHomeStarts_HudAndPauseOnlyHearOnTvTrigger_PushIsLogged()
 	{
-		using var game = new GameHarness(Seed());
+		using var game = new GameHarness(GameHarness.Saved());
 		Home(game);
 		Program.Run("send ScreenHome OnTVTrigger Tap");
 		game.Until(() => game.State.Contains("GamePlayState"), 10, "play");
@@ -288,7 +277,7 @@ public class MenuTests
 	[Fact]
 	public void ReviewPrompt_AppearsTenSecondsAfterTheWarmups()
 	{
-		using var game = new GameHarness(Seed());
+		using var game = new GameHarness(GameHarness.Saved());
 		game.Until(() => game.State != "None", 5, "the warmups");
 		game.Run(9.8f);
 		Assert.False(game.Logged("Review:"));

@@ -10,29 +10,10 @@ using Ads = Tapdaq.AdManager;
 /// <summary>Jobs 4-9 and 11 (issue 7): multi rockets, misses, the score screen, continue, ads, pause, unlock.</summary>
 public class PlayTests
 {
-	// Not the first launch, privacy answered, plus the given "KEY\tVALUE" lines.
-	static Action<string> Saved(params string[] lines) =>
-		file => File.WriteAllText(file, string.Join("\n", new[] { "HAS_STARTED\t1", "GDPRConsent\t1" }.Concat(lines)) + "\n");
-
-	// No cluster lies near the active rocket's heading (its children's lanes included).
-	static bool AimsAtNothing(GameHarness g)
-	{
-		Rocket r = g.Active;
-		Vector3 dir = (r.transform.right * -1).normalized;
-		return g.Logic.clusterList.All(c =>
-		{
-			Vector3 d = c.transform.position - r.transform.position;
-			float t = Vector3.Dot(d, dir);
-			return t < 0 || (d - dir * t).magnitude > 0.35f;
-		});
-	}
-
 	// Taps while the active rocket aims at nothing; waits for the game to end.
 	static void Miss(GameHarness g)
 	{
-		g.Until(() => g.State.Contains("GamePlayState") && g.Active != null && !g.Active.isReleased && g.Active.isInteractionEnabled
-			&& g.Active.GetComponent<Renderer>().isVisible && AimsAtNothing(g), 20, "a bad moment to launch");
-		g.Do(() => g.Find<ScreenHUD>().ClickTrigger());
+		g.LaunchAstray();
 		g.Until(() => g.State.Contains("GameOverState") || g.State.Contains("GameAd"), 10, "the game to end");
 	}
 
@@ -57,7 +38,7 @@ public class PlayTests
 	[Fact]
 	public void DoubleOrTriple_OneLaunchReleasesEveryChildAndHitsEveryClusterOfThePoint()
 	{
-		using var game = new GameHarness(Saved("SCORE_CURRENT\t40"));
+		using var game = new GameHarness(GameHarness.Saved("SCORE_CURRENT\t40"));
 		game.StartPlaying();
 		RocketMultiple triple = Assert.IsType<RocketMultiple>(game.Active);
 		Assert.Equal(Rocket.typeRocketDefault.Tripple, triple.rocketType);
@@ -75,7 +56,7 @@ public class PlayTests
 	[Fact]
 	public void Miss_ScoreScreenShowsScoreBestAndFeedback_PlayAgainReplaysFromTheCheckpoint()
 	{
-		using var game = new GameHarness(Saved("SCORE_CURRENT\t12", "SCORE_TOP\t34"));
+		using var game = new GameHarness(GameHarness.Saved("SCORE_CURRENT\t12", "SCORE_TOP\t34"));
 		game.StartPlaying();
 		Miss(game);
 		Assert.True(game.Logic.failedGame);
@@ -104,7 +85,7 @@ public class PlayTests
 	[Fact]
 	public void Continue_WithTheUnlockBought_ReplaysTheBlockAtOnce()
 	{
-		using var game = new GameHarness(Saved("SCORE_CURRENT\t11"));
+		using var game = new GameHarness(GameHarness.Saved("SCORE_CURRENT\t11"));
 		ScreenScore score = FailPastTheCheckpoint(game);
 		LevelBlock block = game.Logic.blockActive;
 		PurchaseLogicNew.Instance.ProcessPurchase(new PurchaseEventArgs(new Product(new ProductDefinition("unlockad", "unlockad", ProductType.NonConsumable), new ProductMetadata("$0.99", "x"))));
@@ -122,7 +103,7 @@ public class PlayTests
 	[Fact]
 	public void Continue_UnlockPurchaseDeclined_ErrorDialogThenRewardedVideoAndAdEndFromTheLevelStart()
 	{
-		using var game = new GameHarness(Saved("SCORE_CURRENT\t11"));
+		using var game = new GameHarness(GameHarness.Saved("SCORE_CURRENT\t11"));
 		ScreenScore score = FailPastTheCheckpoint(game);
 		LevelBlock block = game.Logic.blockActive;
 
@@ -148,7 +129,7 @@ public class PlayTests
 	[Fact]
 	public void AdBetweenLevels_EveryThirdFailure_OfflineAdCountsDownThenCloses()
 	{
-		using var game = new GameHarness(Saved("SCORE_CURRENT\t12"));
+		using var game = new GameHarness(GameHarness.Saved("SCORE_CURRENT\t12"));
 		game.StartPlaying();
 		for (int failure = 1; failure <= 2; failure++)
 		{
@@ -182,7 +163,7 @@ public class PlayTests
 	[Fact]
 	public void Pause_ByButtonBackKeyAndBackground_ShowsBanner_ResumesByButtonAndBackKey()
 	{
-		using var game = new GameHarness(Saved());
+		using var game = new GameHarness(GameHarness.Saved());
 		game.StartPlaying();
 		void PausedBy(Action input)
 		{

@@ -8,11 +8,9 @@ using Xunit;
 /// <summary>The rules, branches and error paths the jobs rest on.</summary>
 public class RuleTests
 {
-	const string Seen = "HAS_STARTED\t1\nGDPRConsent\t1\nLANGUAGE\tEnglish\n";
-
 	static GameHarness Game(string prefs = "", int seed = 1)
 	{
-		var game = new GameHarness(file => File.WriteAllText(file, Seen + prefs), seed);
+		var game = new GameHarness(GameHarness.Saved(prefs), seed);
 		game.Until(() => game.State != "None", 5, "the pool warmup");
 		return game;
 	}
@@ -194,20 +192,6 @@ public class RuleTests
 		Assert.Single(game.Logic.clusterList);
 	}
 
-	// The active rocket can be launched and no unhit cluster lies near its line of flight.
-	static bool Astray(GameHarness g)
-	{
-		Rocket r = g.Active;
-		if (r == null || r.isReleased || !r.isInteractionEnabled || !r.GetComponent<Renderer>().isVisible) return false;
-		Vector3 d = (r.transform.right * -1).normalized;
-		return g.Logic.clusterList.Where(c => c.gameObject.activeInHierarchy && !c.isHit).All(c =>
-		{
-			Vector3 v = c.transform.position - r.transform.position;
-			float t = Vector3.Dot(v, d);
-			return t < 0 || (v - d * t).magnitude > 0.3f;
-		});
-	}
-
 	// Plays (clearing the first level if asked), launches astray and waits for the score screen's buttons.
 	static ScreenScore ScoreAfterMiss(GameHarness g, bool clearFirst)
 	{
@@ -217,8 +201,7 @@ public class RuleTests
 			g.ClearLevel();
 			g.Until(() => g.State.Contains("GamePlayState") && g.Logic.activeRocket != null, 10, "the next level");
 		}
-		g.Until(() => Astray(g), 20, "a rocket pointing astray");
-		g.Do(() => g.Find<ScreenHUD>().ClickTrigger());
+		g.LaunchAstray();
 		g.Until(() => g.State.Contains("GameOverState") && g.Find<ScreenScore>() != null && !g.Find<ScreenScore>().InTransition(), 20, "the score screen");
 		return g.Find<ScreenScore>();
 	}
