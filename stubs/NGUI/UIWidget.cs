@@ -8,12 +8,9 @@ public class UIWidget : MonoBehaviour
 	public int width { get; set; } = 100;
 	public int depth { get; set; }
 
-	// Set by MakePixelPerfect (a real widget would resize itself to its texture's pixel size).
-	public bool isPixelPerfect { get; private set; }
-
+	// Does nothing here, as nothing is drawn (a real widget would resize itself to its texture's pixel size).
 	public void MakePixelPerfect()
 	{
-		isPixelPerfect = true;
 	}
 }
 

@@ -28,12 +28,12 @@ namespace UnityEngine
 		public static void LogError(object message) { Write("Error: ", message); }
 	}
 
-	public enum RuntimePlatform { Android, IPhonePlayer, OSXPlayer, WindowsPlayer, LinuxPlayer }
-	public enum SystemLanguage { English, Swedish, Unknown }
-	public enum ScreenOrientation { Portrait, LandscapeLeft, LandscapeRight, PortraitUpsideDown, AutoRotation }
-	public enum KeyCode { None, Escape, Return, Space }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum AndroidActivityIndicatorStyle { DontShow = -1, Large = 0, InversedLarge = 1, Small = 2, InversedSmall = 3 }
+	public enum RuntimePlatform { Android, IPhonePlayer, OSXPlayer }
+	public enum SystemLanguage { English, Swedish }
+	public enum ScreenOrientation { Portrait }
+	public enum KeyCode { None, Escape }
+	public enum TouchPhase { Began, Moved, Ended }
+	public enum AndroidActivityIndicatorStyle { Small = 2 }
 
 	public static class Application
 	{
@@ -57,10 +57,9 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position { get; set; }
 		public TouchPhase phase { get; set; }
-		public Touch(Vector2 position, TouchPhase phase) { fingerId = 0; this.position = position; this.phase = phase; }
+		public Touch(Vector2 position, TouchPhase phase) { this.position = position; this.phase = phase; }
 	}
 
 	public static class Input
@@ -131,17 +130,11 @@ namespace UnityEngine
 		internal override Vector2 Extents { get { return size * 0.5f; } }
 	}
 
-	public class CircleCollider2D : Collider2D
-	{
-		public float radius = 0.5f;
-		internal override Vector2 Extents { get { return new Vector2(radius, radius); } }
-	}
-
+	// No physics runs here: sleeping and waking change nothing.
 	public class Rigidbody2D : Component
 	{
-		public bool isSleeping { get; private set; }
-		public void Sleep() { isSleeping = true; }
-		public void WakeUp() { isSleeping = false; }
+		public void Sleep() { }
+		public void WakeUp() { }
 	}
 
 	public static class Physics2D
@@ -162,7 +155,6 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public bool loop;
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; Debug.Log("[sound] " + (clip != null ? clip.name : name)); }
 		public void Stop() { isPlaying = false; }
@@ -268,12 +260,9 @@ namespace UnityEngine
 		static void Set(string key, string value) { Values[key] = value; Save(); }
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
 		public static void DeleteAll() { Values.Clear(); Save(); }
 		public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue; }
 		public static void SetInt(string key, int value) { Set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
-		public static float GetFloat(string key, float defaultValue = 0) { return Values.TryGetValue(key, out string v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : defaultValue; }
-		public static void SetFloat(string key, float value) { Set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
 		public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out string v) ? v : defaultValue; }
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
 	}

@@ -34,7 +34,6 @@ namespace UnityEngine
 		public static T FindObjectOfType<T>() where T : Object { return (T)Host.FindObjectOfType(typeof(T)); }
 		public static Object[] FindObjectsOfType(Type type) { return Host.FindAll(type, false); }
 		public static Object Instantiate(Object original) { return Host.Instantiate(original); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Host.Instantiate(original); }
 		public static void Destroy(Object obj) { Host.Destroy(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -52,7 +51,6 @@ namespace UnityEngine
 			Host.scriptables.Add(so);
 			return so;
 		}
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
 	}
 
 	public sealed class GameObject : Object
