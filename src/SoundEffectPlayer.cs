@@ -33,6 +33,7 @@ public class SoundEffectPlayer : MonoBehaviour
 		{
 			_channels[(SoundEffectChannels) i] = new PlayChannel();
 		}
+		SetChannelsMuted(PlayerPrefs.GetInt("MUSIC_EFFECTS", 0) == 0);
 	}
 
 	public void PlayWithCooldown(float cooldown, AudioClip clip, SoundEffectChannels channel, float volume)
