@@ -3,13 +3,13 @@ using System.Collections.Generic;
 
 public class RocketMultiple : Rocket
 {
+	private List<Rocket> children = new List<Rocket>();
+
 	//This class does not use the OnFail event of the rocket class because
 	//Otherwise it will be recognized as a failure in the game logic.
 	public override void OnBecameInvisible ()
 	{
 	}
-
-	private List<Rocket> children = new List<Rocket>();
 
 	// The children were booted and listed just before the container.
 	public override void Boot(Vector3[] pPath, ClusterSpawnPoint.ClusterType cType, float pDelay, float pMoveTime, float pMoveSpeed, float pRotationSpeed, float pReleaseSpeedMultiplier, float pSize, int pDepth, bool pIsChild)
