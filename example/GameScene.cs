@@ -16,7 +16,7 @@ public static class GameScene
 	static GameObject Go(string name, Transform parent, bool active = true)
 	{
 		var go = new GameObject(name);
-		if (parent != null) go.transform.parent = parent;
+		if (parent != null) go.transform.SetParent(parent, false);
 		go.SetActive(active);
 		return go;
 	}
@@ -81,9 +81,11 @@ public static class GameScene
 		menu.btnRestore = Button<UISprite>("Restore", l, menu.ClickRestorePurchases);
 		menu.btnRate = Button<UISprite>("Review", l, menu.ClickReview);
 		menu.btnFacebook = Button<UISprite>("Facebook", l, menu.ClickFacebook);
-		menu.btnEffects = Button<UIWidget>("Effects", l, () => menu.SoundEffectSwap(false));
+		menu.btnEffects = Button<UIWidget>("Effects", l);
+		menu.btnEffects.GetComponent<UIButton>().onClick.Add(new EventDelegate(menu, "SoundEffectSwap", false));
 		Add<UISprite>("Radio", menu.btnEffects.transform);
-		menu.btnMusic = Button<UIWidget>("Music", l, () => menu.SoundMusicSwap(false));
+		menu.btnMusic = Button<UIWidget>("Music", l);
+		menu.btnMusic.GetComponent<UIButton>().onClick.Add(new EventDelegate(menu, "SoundMusicSwap", false));
 		Add<UISprite>("Radio", menu.btnMusic.transform);
 		menu.btnLanguages = new UIWidget[] {
 			Button<UIWidget>("English", l, menu.ClickLanguageEN),
@@ -157,10 +159,10 @@ public static class GameScene
 		startBg.width = 1080;
 		score.startBg = new GameObject[] { startBg.gameObject };
 		score.txtScore = new UILabel[] { Label("Score", sd) };
-		score.txtScoreTop = new UILabel[] { Label("Best", sd) };
+		score.bgScore = new UIWidget[] { Add<UISprite>("Score Background", sd) };
+		score.txtScoreTop = new UILabel[] { Label("Best", score.bgScore[0].transform) };
 		score.txtInfo = new UILabel[] { Label("Feedback", sd) };
 		score.txtInfoNewBest = new UILabel[] { Label("New best", sd, "NEW BEST!") };
-		score.bgScore = new UIWidget[] { Add<UISprite>("Score Background", sd) };
 		score.bgScoreNewBest = new UIWidget[] { Add<UISprite>("New Best Background", sd) };
 		score.line = Add<UISprite>("Line", sd);
 		score.gridMainButtons = Add<UIGrid>("Buttons", sd);

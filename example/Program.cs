@@ -9,12 +9,13 @@ using UnityEngine;
 public static class Program
 {
 	static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
+	static readonly string[] PushCallbacks = { "StoreDeviceId", "OnGCMMessageSuccess", "OnGCMLastMessageSuccess" };
 
 	public static void Main()
 	{
 		GameScene.Start();
 		Host.Step();
-		Console.WriteLine("Ready. Commands: wait S | press Component.Method [arg] | back | swipe x1 y1 x2 y2 | pause | resume | send Object Method [arg] | dialog N | gui Text | slider V | set Component.field value | show | quit");
+		Console.WriteLine("Ready. Commands: wait S | press Component.Method | back | swipe x1 y1 x2 y2 | pause | resume | tv KEY | push Method text | dialog N | gui Text | slider V | set Component.field value | show | quit");
 		string line;
 		while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
 		{
@@ -40,12 +41,12 @@ public static class Program
 				return Show();
 			case "press":
 				{
+					// A tap: what the onClick of an active button of the scene holds, and nothing else.
 					string[] cm = w[1].Split('.');
-					Component target = Active(cm[0]);
-					MethodInfo m = target.GetType().GetMethods().First(x => x.Name == cm[1]);
-					ParameterInfo[] ps = m.GetParameters();
-					object[] args = ps.Select((p, i) => i + 2 < w.Length ? Convert(w[i + 2], p.ParameterType) : p.DefaultValue).ToArray();
-					m.Invoke(target, args);
+					UIButton button = UnityEngine.Object.FindObjectsOfType(typeof(UIButton)).Cast<UIButton>()
+						.FirstOrDefault(b => b.isActiveAndEnabled && b.onClick.Any(d => d.target != null && d.target.GetType().Name == cm[0] && d.methodName == cm.Last()));
+					if (button == null) return "! no active button does " + w[1] + "\n";
+					button.OnClick();
 					break;
 				}
 			case "back":
@@ -67,17 +68,19 @@ public static class Program
 			case "resume":
 				Host.ApplicationPause(false);
 				break;
-			case "send":
+			case "tv":
 				{
-					GameObject go = GameObject.Find(w[1]) ?? throw new ArgumentException("no active object " + w[1]);
-					object arg = null;
-					if (w.Length > 3)
-					{
-						MethodInfo m = go.GetComponents<MonoBehaviour>().SelectMany(b => b.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-							.FirstOrDefault(x => x.Name == w[2] && x.GetParameters().Length == 1);
-						arg = m != null ? Convert(w[3], m.GetParameters()[0].ParameterType) : w[3];
-					}
-					go.SendMessage(w[2], arg);
+					// The TV remote's plugin hands its key to every active object.
+					var key = (TVInput.TVInputActions)Enum.Parse(typeof(TVInput.TVInputActions), w[1]);
+					foreach (GameObject go in UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
+						go.SendMessage("OnTVTrigger", key);
+					break;
+				}
+			case "push":
+				{
+					if (!PushCallbacks.Contains(w[1])) return "! App42 sends no " + w[1] + "\n";
+					GameObject go = GameObject.Find("App42PushLogic") ?? throw new ArgumentException("no active App42PushLogic");
+					go.SendMessage(w[1], rest.Substring(w[1].Length).TrimStart());
 					break;
 				}
 			case "dialog":
@@ -148,7 +151,7 @@ public static class Program
 		foreach (string drawn in Host.GuiDrawn)
 			sb.AppendLine("  debug panel " + drawn);
 		if (VoxelBusters.NativePlugins.UI.OpenDialog != null)
-			sb.AppendLine("dialog: " + VoxelBusters.NativePlugins.UI.OpenDialog.Title);
+			sb.AppendLine("dialog: " + VoxelBusters.NativePlugins.UI.OpenDialog.Title + string.Concat(VoxelBusters.NativePlugins.UI.OpenDialog.Buttons.Select((b, i) => " [" + (i + 1) + "] " + b)));
 		if (logic != null && logic.state.Contains("Play") && logic.rocketList != null)
 		{
 			foreach (IRocket r in logic.rocketList)

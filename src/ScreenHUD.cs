@@ -121,7 +121,7 @@ public class ScreenHUD : MonoBehaviour, IScreens
 		clickBlock = block;
 	}
 
-	private void OnTvTrigger(TVInput.TVInputActions key) {
+	private void OnTVTrigger(TVInput.TVInputActions key) {
 		if (key == TVInput.TVInputActions.Menu)
 			ClickPause ();
 		else if (key == TVInput.TVInputActions.Tap || key == TVInput.TVInputActions.Touch)

@@ -98,7 +98,7 @@ public class ScreenPause : MonoBehaviour, IScreens
 		ClickHide ();
 	}
 
-	private void OnTvTrigger(TVInput.TVInputActions key) {
+	private void OnTVTrigger(TVInput.TVInputActions key) {
 		if (key == TVInput.TVInputActions.Menu)
 			ClickHide ();
 

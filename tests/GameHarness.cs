@@ -19,16 +19,22 @@ public class GameHarness : IDisposable
 
 	public GameHarness(Action<string> seedPrefs = null, int seed = 1)
 	{
-		Host.Reset();
-		Host.Echo = false;
 		UnityEngine.Random.InitState(seed);
 		PlayerPrefs.FilePath = prefsFile;
+		seedPrefs?.Invoke(prefsFile);
+		Relaunch();
+	}
+
+	/// <summary>Starts the game again on the progress saved so far, as after quitting it.</summary>
+	public void Relaunch()
+	{
+		Host.Reset();
+		Host.Echo = false;
 		ResourcePool.Destroy();
 		ResourcePool.poolContainer = null;
 		foreach (Type t in new[] { typeof(PurchaseLogicNew), typeof(AdLogic), typeof(App42PushLogic), typeof(GameSettings) })
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
 				if (!f.IsLiteral && !f.IsInitOnly && !f.FieldType.IsValueType) f.SetValue(null, null);
-		seedPrefs?.Invoke(prefsFile);
 		GameScene.Start();
 		Host.Step();
 	}
@@ -63,6 +69,20 @@ public class GameHarness : IDisposable
 	{
 		input();
 		Host.Step();
+	}
+
+	/// <summary>Waits for the home screen to finish showing.</summary>
+	public ScreenHome Home()
+	{
+		Until(() => State.Contains("GameBootState") && Find<ScreenHome>() != null && !Find<ScreenHome>().InTransition(), 10, "home");
+		return Find<ScreenHome>();
+	}
+
+	/// <summary>Waits for the score screen to finish showing.</summary>
+	public ScreenScore ScoreScreen()
+	{
+		Until(() => Find<ScreenScore>() != null && !Find<ScreenScore>().InTransition(), 5, "the score screen");
+		return Find<ScreenScore>();
 	}
 
 	/// <summary>Waits for the home screen, taps start and waits for play.</summary>
@@ -129,6 +149,13 @@ public class GameHarness : IDisposable
 				return c.isHit || t < 0 || (d - dir * t).magnitude > 0.4f;
 			}), 20, "an aim that misses");
 		Do(() => Find<ScreenHUD>().ClickTrigger());
+	}
+
+	/// <summary>Launches while the active rocket aims at nothing; waits for the game to end.</summary>
+	public void Miss()
+	{
+		LaunchAstray();
+		Until(() => State.Contains("GameOverState") || State.Contains("GameAd"), 10, "the game to end");
 	}
 
 	/// <summary>Launches well-timed rockets until the level ends.</summary>

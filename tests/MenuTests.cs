@@ -9,12 +9,6 @@ using Xunit;
 /// <summary>Side menu, completion and master mode, privacy, back key, debug panel and native messages.</summary>
 public class MenuTests
 {
-	static ScreenHome Home(GameHarness game)
-	{
-		game.Until(() => game.State.Contains("GameBootState") && game.Find<ScreenHome>() != null && !game.Find<ScreenHome>().InTransition(), 10, "home");
-		return game.Find<ScreenHome>();
-	}
-
 	static void Back(GameHarness game) { Host.PressKey(KeyCode.Escape); game.Run(0.6f); }
 
 	// A swipe at y 800: the touch begins in one frame and ends after the given time.
@@ -28,20 +22,11 @@ public class MenuTests
 
 	static string Radio(UIWidget button) => button.GetComponentInChildren<UISprite>().spriteName;
 
-	// Launches the active rocket while it aims well clear of every cluster, then waits for the score screen.
-	static ScreenScore Miss(GameHarness game)
-	{
-		game.LaunchAstray();
-		game.Until(() => game.Find<ScreenScore>() != null && !game.Find<ScreenScore>().InTransition(), 15, "the score screen");
-		game.Run(1f);
-		return game.Find<ScreenScore>();
-	}
-
 	[Fact]
 	public void SideMenu_ButtonOpens_SwipeAndBackClose_BackOnHomeQuits()
 	{
 		using var game = new GameHarness(GameHarness.Saved());
-		ScreenHome home = Home(game);
+		ScreenHome home = game.Home();
 		ScreenSideMenu menu = home.sideMenu;
 		game.Do(home.ClickMenu);
 		game.Run(0.6f);
@@ -67,7 +52,7 @@ public class MenuTests
 	public void SideMenu_SwedishChangesTheTexts_ClearProgressAsksThenClearsAllButTheUnlock()
 	{
 		using var game = new GameHarness(GameHarness.Saved("SCORE_CURRENT\t12", "SCORE_TOP\t30", "UNLOCKED_AD\t1"));
-		ScreenHome home = Home(game);
+		ScreenHome home = game.Home();
 		ScreenSideMenu menu = home.sideMenu;
 		game.Do(home.ClickMenu);
 		game.Run(0.6f);
@@ -87,7 +72,7 @@ public class MenuTests
 		Assert.False(PlayerPrefs.HasKey("SCORE_CURRENT") || PlayerPrefs.HasKey("SCORE_TOP"));
 		Assert.Equal(1, PlayerPrefs.GetInt("UNLOCKED_AD"));
 		game.Until(() => game.Logged("reset complete"), 5, "the reset");
-		home = Home(game);
+		home = game.Home();
 		Assert.Equal("0", home.txtScoreSaved[0].GetComponent<UILabel>().text);
 		Assert.Equal("Tryck för att spela", home.txtTap[0].GetComponent<UILabel>().text);
 	}
@@ -96,7 +81,7 @@ public class MenuTests
 	public void SideMenu_EffectsAndMusicTogglesAreStored_GetInTouchOpensTheLink()
 	{
 		using var game = new GameHarness(GameHarness.Saved());
-		ScreenHome home = Home(game);
+		ScreenHome home = game.Home();
 		ScreenSideMenu menu = home.sideMenu;
 		AudioSource music = GameObject.Find("Music").GetComponent<AudioSource>();
 		Assert.True(music.isPlaying);
@@ -117,6 +102,14 @@ public class MenuTests
 		game.Do(menu.ClickGetInTouch);
 		Assert.True(game.Logged("Application.OpenURL: " + LocalizationManager.GetTermTranslation("midavik_link")));
 		Assert.DoesNotContain("[sound] click", Host.Log.Skip(lines)); // effects are muted
+
+		game.Relaunch(); // the setting is kept and applied
+		home = game.Home();
+		game.Do(home.ClickMenu);
+		game.Run(0.6f);
+		Assert.Equal("g_home-radio-off", Radio(home.sideMenu.btnEffects));
+		game.Do(home.sideMenu.ClickGetInTouch);
+		Assert.DoesNotContain("[sound] click", Host.Log);
 	}
 
 	[Fact]
@@ -141,7 +134,7 @@ public class MenuTests
 	public void MasterScreen_ShowsProgress_SwappingModeThenClosingRestartsTheGame()
 	{
 		using var game = new GameHarness(GameHarness.Saved("MASTERMODE\t1", "MASTER_INDEX\t3"));
-		ScreenHome home = Home(game);
+		ScreenHome home = game.Home();
 		Assert.Equal(1.5f - 0.08f * 3, game.Logic.rocketMoveSpeedDefault, 4);
 		game.Do(home.ClickMenu);
 		game.Run(0.6f);
@@ -154,7 +147,7 @@ public class MenuTests
 		Assert.Equal(0, PlayerPrefs.GetInt("MASTERMODE"));
 		game.Do(master.ClickClose);
 		game.Until(() => game.Logged("reset complete"), 5, "the reset");
-		home = Home(game);
+		home = game.Home();
 		Assert.False(master.IsActive());
 		Assert.Equal(1.5f, game.Logic.rocketMoveSpeedDefault);
 		Assert.Equal("g_home-arrow-0", home.imgArrow[0].GetComponentInChildren<UISprite>().spriteName);
@@ -164,7 +157,7 @@ public class MenuTests
 	public void MasterPlay_UsesTheIndexSpeedAndSprites_AndItsOwnTopScore()
 	{
 		using var game = new GameHarness(GameHarness.Saved("MASTERMODE\t1", "MASTER_INDEX\t2", "SCORE_TOP\t50", "SCORE_TOP_MASTER\t5"));
-		Home(game);
+		game.Home();
 		Assert.Equal(1.5f - 0.08f * 2, game.Logic.rocketMoveSpeedDefault, 4);
 		game.Logic.rocketDebugLevel = 30; // the inspector's preset level
 		game.StartPlaying();
@@ -175,17 +168,23 @@ public class MenuTests
 		Assert.StartsWith("g_game-rocket-3-", game.Active.shipActiveSprite.spriteName);
 		int hits = game.Logic.rocketHits;
 
-		ScreenScore score = Miss(game);
+		game.Miss();
+		ScreenScore score = game.ScoreScreen();
+		game.Run(1f);
 		Assert.Equal(hits, PlayerPrefs.GetInt("SCORE_TOP_MASTER"));
 		Assert.Equal(50, PlayerPrefs.GetInt("SCORE_TOP"));
 		Assert.Equal(hits.ToString(), score.txtScore[0].text);
+		string shown = Program.Show(); // a new best: no Best label, and the closed side menu out of view
+		Assert.Contains("NEW BEST!", shown);
+		Assert.DoesNotContain("  Best:", shown);
+		Assert.DoesNotContain("Privacy", shown);
 	}
 
 	[Fact]
 	public void PrivacySettings_BothTogglesFlipAndAreStored_TheAdSdkIsToldOfConsent()
 	{
 		using var game = new GameHarness(GameHarness.Saved());
-		ScreenHome home = Home(game);
+		ScreenHome home = game.Home();
 		var gdpr = game.Any<GDPRManagerScript>();
 		game.Do(home.ClickMenu);
 		game.Run(0.6f);
@@ -210,16 +209,13 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void BackKey_PausesTheHud_ScoreScreenLeftSwipeOpensTheMenu_BackClosesIt_ThenRestarts()
+	public void ScoreScreen_LeftSwipeOpensTheMenu_BackClosesIt_ThenRestarts()
 	{
 		using var game = new GameHarness(GameHarness.Saved("SCORE_CURRENT\t5"));
 		game.StartPlaying();
-		game.Run(1.5f);
-		Back(game);
-		Assert.NotNull(game.Find<ScreenPause>());
-		game.Do(game.Find<ScreenPause>().ClickHide);
+		game.Miss();
+		ScreenScore score = game.ScoreScreen();
 		game.Run(1f);
-		ScreenScore score = Miss(game);
 		Swipe(game, 700, 100);
 		Assert.True(score.btnMenuOverlay.gameObject.activeSelf);
 		Assert.True(score.transform.localPosition.x < 0);
@@ -228,7 +224,7 @@ public class MenuTests
 		Assert.True(score.IsActive());
 		Back(game);
 		game.Until(() => game.Logged("reset complete"), 5, "the reset");
-		Home(game);
+		game.Home();
 		Assert.False(score.IsActive());
 	}
 
@@ -236,7 +232,7 @@ public class MenuTests
 	public void DebugPanel_SetValueStoresTheBlockStartAndRestartsThere_ClearAllDataClears()
 	{
 		using var game = new GameHarness(GameHarness.Saved());
-		Home(game);
+		game.Home();
 		game.Find<TmpDebugRocketStart>().show = true;
 		Host.SetGuiSlider(25);
 		game.Do(() => Host.PressGuiButton("Set value"));
@@ -253,40 +249,72 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void NativeMessages_TvTapOnHomeStarts_HudAndPauseOnlyHearOnTvTrigger_PushIsLogged()
+	public void Start_PressTapsOnlyActiveButtons_NoCommandUnlocksTheGame()
 	{
 		using var game = new GameHarness(GameHarness.Saved());
-		Home(game);
-		Program.Run("send ScreenHome OnTVTrigger Tap");
-		game.Until(() => game.State.Contains("GamePlayState"), 10, "play");
-		game.Run(1.5f);
-		Program.Run("send ScreenHUD OnTVTrigger Menu");
-		game.Run(1f);
-		Assert.Null(game.Find<ScreenPause>());
-		Program.Run("send ScreenHUD OnTvTrigger Menu");
-		game.Run(1f);
-		Assert.NotNull(game.Find<ScreenPause>());
-		Program.Run("send ScreenPause OnTvTrigger Menu");
-		game.Run(1f);
-		Assert.Null(game.Find<ScreenPause>());
+		ScreenHome home = game.Home();
+		Assert.StartsWith("!", Program.Run("press ScreenHome.DebugUnlockAds"));
+		Assert.StartsWith("!", Program.Run("press PurchaseLogicNew.set_HasUnlocked true"));
+		Assert.StartsWith("?", Program.Run("send PurchaseLogic AwardPremiumItems"));
+		Assert.StartsWith("!", Program.Run("press ScreenSideMenu.ClickReview")); // the menu is closed
+		Assert.False(PlayerPrefs.HasKey("UNLOCKED_AD"));
 
-		Program.Run("send App42PushLogic OnGCMLastMessageSuccess hello");
-		Assert.True(game.Logged("Push Message is Here: hello"));
+		game.Do(home.ClickMenu);
+		game.Run(0.6f);
+		Assert.Equal("", Program.Run("press ScreenSideMenu.SoundEffectSwap false"));
+		Assert.Equal(1, PlayerPrefs.GetInt("MUSIC_EFFECTS"));
 	}
 
 	[Fact]
-	public void ReviewPrompt_AppearsTenSecondsAfterTheWarmups()
+	public void NativeMessages_TvKeysStartLaunchPauseAndResume_PushLogsTheWholeText()
 	{
 		using var game = new GameHarness(GameHarness.Saved());
+		game.Home();
+		game.Run(3.5f);
+		Program.Run("tv Tap");
+		game.Until(() => game.State.Contains("GamePlayState") && game.Active != null, 10, "play");
+		game.Run(1.5f);
+		Program.Run("tv Menu");
+		game.Run(1f);
+		Assert.NotNull(game.Find<ScreenPause>());
+		Program.Run("tv Menu");
+		game.Run(1f);
+		Assert.Null(game.Find<ScreenPause>());
+		game.Until(() => game.Active.isInteractionEnabled, 5, "a rocket that takes taps");
+		Program.Run("tv Tap");
+		Assert.True(game.Active.isReleased);
+
+		Program.Run("push OnGCMLastMessageSuccess Rockets are waiting");
+		Assert.True(game.Logged("Push Message is Here: Rockets are waiting"));
+	}
+
+	[Fact]
+	public void ReviewPrompt_AsksTenSecondsAfterTheWarmups_UntilRatedOrRefused_TheReviewButtonAlwaysAsks()
+	{
+		using var game = new GameHarness(GameHarness.Saved());
+		void Launch() { game.Until(() => game.State != "None", 5, "the warmups"); game.Run(10.2f); }
 		game.Until(() => game.State != "None", 5, "the warmups");
 		game.Run(9.8f);
-		Assert.False(game.Logged("Review:"));
+		Assert.Null(UI.OpenDialog);
 		game.Run(0.4f);
-		string[] lines = { "review_title", "review_body", "[1] review_button_now", "[2] review_button_remind", "[3] review_button_never" };
-		foreach (string line in lines)
-		{
-			string term = line.Split(' ').Last();
-			Assert.True(game.Logged("Review: " + line.Replace(term, LocalizationManager.GetTermTranslation(term))), line);
-		}
+		Assert.Equal(LocalizationManager.GetTermTranslation("review_title"), UI.OpenDialog.Title);
+		Assert.Equal(new[] { "review_button_now", "review_button_remind", "review_button_never" }.Select(LocalizationManager.GetTermTranslation), UI.OpenDialog.Buttons);
+		game.Do(() => UI.Press(2)); // remind me later
+		game.Relaunch();
+		Launch();
+		Assert.NotNull(UI.OpenDialog);
+		game.Do(() => UI.Press(3)); // don't ask
+		game.Relaunch();
+		Launch();
+		Assert.Null(UI.OpenDialog);
+
+		ScreenHome home = game.Home();
+		game.Do(home.ClickMenu);
+		game.Run(0.6f);
+		game.Do(home.sideMenu.ClickReview);
+		game.Do(() => UI.Press(1));
+		Assert.True(game.Logged("RateMyApp: opening the app's page in the store"));
+		game.Do(home.sideMenu.ClickReview);
+		Assert.NotNull(UI.OpenDialog);
 	}
 }

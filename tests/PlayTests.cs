@@ -7,22 +7,9 @@ using Xunit;
 using Dialogs = VoxelBusters.NativePlugins.UI;
 using Ads = Tapdaq.AdManager;
 
-/// <summary>Jobs 4-9 and 11 (issue 7): multi rockets, misses, the score screen, continue, ads, pause, unlock.</summary>
+/// <summary>Jobs 4-9 and 11: multi rockets, misses, the score screen, continue, ads, pause, unlock.</summary>
 public class PlayTests
 {
-	// Taps while the active rocket aims at nothing; waits for the game to end.
-	static void Miss(GameHarness g)
-	{
-		g.LaunchAstray();
-		g.Until(() => g.State.Contains("GameOverState") || g.State.Contains("GameAd"), 10, "the game to end");
-	}
-
-	static ScreenScore ScoreScreen(GameHarness g)
-	{
-		g.Until(() => g.Find<ScreenScore>() != null && !g.Find<ScreenScore>().InTransition(), 5, "the score screen");
-		return g.Find<ScreenScore>();
-	}
-
 	// From SCORE_CURRENT 11 clears a level, so the next block (levelMin 12) lies past the checkpoint, and misses there.
 	// (The 5-11 blocks have two rockets: the next level's first rocket is not the last active one, see the play-again test.)
 	static ScreenScore FailPastTheCheckpoint(GameHarness g)
@@ -31,8 +18,8 @@ public class PlayTests
 		g.ClearLevel();
 		g.Until(() => g.State.Contains("GamePlayState") && g.Active != null, 10, "the next level");
 		Assert.Equal(12, g.Logic.blockActive.levelMin);
-		Miss(g);
-		return ScoreScreen(g);
+		g.Miss();
+		return g.ScoreScreen();
 	}
 
 	[Fact]
@@ -58,12 +45,13 @@ public class PlayTests
 	{
 		using var game = new GameHarness(GameHarness.Saved("SCORE_CURRENT\t12", "SCORE_TOP\t34"));
 		game.StartPlaying();
-		Miss(game);
+		game.Miss();
 		Assert.True(game.Logic.failedGame);
-		ScreenScore score = ScoreScreen(game);
+		ScreenScore score = game.ScoreScreen();
 		game.Run(1.5f);
 		Assert.Equal("12", score.txtScore[0].text);
 		Assert.Equal("34", score.txtScoreTop[0].text);
+		Assert.Contains("  Best: \"34\"", Program.Show());
 		string feedback = score.txtInfo[0].text;
 		Assert.NotEmpty(feedback);
 		Assert.DoesNotContain("score_feedback", feedback);
@@ -134,15 +122,15 @@ public class PlayTests
 		for (int failure = 1; failure <= 2; failure++)
 		{
 			game.AimAndLaunch(); // a hit first, so the missed rocket is not the next level's first (see the play-again test)
-			Miss(game);
-			ScreenScore score = ScoreScreen(game);
+			game.Miss();
+			ScreenScore score = game.ScoreScreen();
 			Assert.Null(game.Find<ScreenAD>());
 			game.Do(() => score.PlayRestart());
 			game.Until(() => game.State.Contains("GamePlayState") && game.Active != null, 10, "play again");
 		}
 		Ads.Reset(); // the ad network has no video to give
 		game.AimAndLaunch();
-		Miss(game);
+		game.Miss();
 		game.Until(() => game.Find<ScreenAD>() != null && game.Find<ScreenAD>().adOffline.gameObject.activeSelf, 3, "the offline ad");
 		ScreenAD ad = game.Find<ScreenAD>();
 		Assert.Contains("GameAd", game.State);
@@ -156,7 +144,7 @@ public class PlayTests
 		game.Run(9.5f);
 		Assert.Equal(1f, ad.btnClose.alpha);
 		game.Do(() => ad.CloseAds());
-		ScoreScreen(game);
+		game.ScoreScreen();
 		Assert.Contains("GameOverState", game.State);
 	}
 

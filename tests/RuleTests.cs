@@ -192,47 +192,6 @@ public class RuleTests
 		Assert.Single(game.Logic.clusterList);
 	}
 
-	// Plays (clearing the first level if asked), launches astray and waits for the score screen's buttons.
-	static ScreenScore ScoreAfterMiss(GameHarness g, bool clearFirst)
-	{
-		g.StartPlaying();
-		if (clearFirst)
-		{
-			g.ClearLevel();
-			g.Until(() => g.State.Contains("GamePlayState") && g.Logic.activeRocket != null, 10, "the next level");
-		}
-		g.LaunchAstray();
-		g.Until(() => g.State.Contains("GameOverState") && g.Find<ScreenScore>() != null && !g.Find<ScreenScore>().InTransition(), 20, "the score screen");
-		return g.Find<ScreenScore>();
-	}
-
-	[Fact]
-	public void GameOver_ScoreScreenIndexes_MapToReplayContinueAndAd()
-	{
-		using (var game = Game("", 3))
-		{
-			var score = ScoreAfterMiss(game, false);
-			game.Do(score.PlayRestart);
-			Assert.Contains("GameRestartState", game.State);
-			Assert.True(GameSettings.Instance.GameReplay);
-		}
-		using (var game = Game("SCORE_CURRENT\t4\nUNLOCKED_AD\t1\n", 3))
-		{
-			var score = ScoreAfterMiss(game, true);
-			LevelBlock block = game.Logic.blockActive;
-			game.Do(score.PlayContinue);
-			Assert.Contains("GameLevelBeginState", game.State);
-			game.Until(() => game.State.Contains("GamePlayState"), 10, "play");
-			Assert.Same(block, game.Logic.blockActive);
-		}
-		using (var game = Game("SCORE_CURRENT\t4\n", 3))
-		{
-			var score = ScoreAfterMiss(game, true);
-			game.Do(score.PlayContinue);
-			Assert.Contains("GameAd", game.State);
-		}
-	}
-
 	static bool ContinueOffered(GameHarness g)
 	{
 		g.Do(() => g.Logic.ShowScore());

@@ -7,16 +7,32 @@ public class EventDelegate
 	public delegate void Callback();
 
 	Callback _callback;
+	MonoBehaviour _target;
+	string _methodName;
+	object[] _arguments;
 
 	public EventDelegate(Callback callback)
 	{
 		_callback = callback;
 	}
 
+	// As the inspector sets one: a component's method by name, with the arguments given there.
+	public EventDelegate(MonoBehaviour target, string methodName, params object[] arguments)
+	{
+		_target = target;
+		_methodName = methodName;
+		_arguments = arguments;
+	}
+
+	public MonoBehaviour target { get { return _callback != null ? _callback.Target as MonoBehaviour : _target; } }
+	public string methodName { get { return _callback != null ? _callback.Method.Name : _methodName; } }
+
 	public void Execute()
 	{
 		if (_callback != null)
 			_callback();
+		else if (_target != null)
+			_target.GetType().GetMethod(_methodName).Invoke(_target, _arguments);
 	}
 
 	// Replaces the list's contents with the callback.
