@@ -150,8 +150,9 @@ public static class Program
 				sb.AppendLine(string.Format(Inv, "  {0}: \"{1}\" (alpha {2:F2})", label.name, label.text.Replace("\n", " "), Alpha(label.transform)));
 		foreach (string drawn in Host.GuiDrawn)
 			sb.AppendLine("  debug panel " + drawn);
-		if (VoxelBusters.NativePlugins.UI.OpenDialog != null)
-			sb.AppendLine("dialog: " + VoxelBusters.NativePlugins.UI.OpenDialog.Title + string.Concat(VoxelBusters.NativePlugins.UI.OpenDialog.Buttons.Select((b, i) => " [" + (i + 1) + "] " + b)));
+		var dialog = VoxelBusters.NativePlugins.UI.OpenDialog;
+		if (dialog != null)
+			sb.AppendLine("dialog: " + dialog.Title + string.Concat(dialog.Buttons.Select((b, i) => " [" + (i + 1) + "] " + b)));
 		if (logic != null && logic.state.Contains("Play") && logic.rocketList != null)
 		{
 			foreach (IRocket r in logic.rocketList)
