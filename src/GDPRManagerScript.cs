@@ -51,18 +51,10 @@ public class GDPRManagerScript : MonoBehaviour {
             }
             else if (PlayerPrefs.GetInt("HaveShownGDPR") == 0)
             {
-                //Popup hasn't been shown yet. Show it once and store the default choices.
+                //Popup hasn't been shown yet. Show it once; PLAY stores the default choices.
                 this.GDPRPopup.SetActive(true);
 
-                // All three flags are written at once, so closing the popup with PLAY leaves
-                // analytics and ad consent both on. Later launches skip this branch because
-                // GDPRConsent is 1.
                 PlayerPrefs.SetInt("HaveShownGDPR", 1); //GDPR Popup has been shown
-                PlayerPrefs.SetInt("AnalyticsAllowed", 1);
-                // The ad SDK is told about consent along with PlayerPrefs, the same way
-                // setGDPRConsent does on every toggle.
-                AdManager.SetConsentGiven(true);
-                PlayerPrefs.SetInt("GDPRConsent", 1);
                 Debug.Log("Hasn't shown popup yet so showing it now.");
                 setPrivacyButtons();
             }
@@ -198,6 +190,12 @@ public class GDPRManagerScript : MonoBehaviour {
     public void closePopupAndPlay()
     {
         this.GDPRPopup.SetActive(false);
+        // Closing the popup with PLAY accepts the default choices, analytics and ad consent both
+        // on. Later launches skip the popup because GDPRConsent is 1. The ad SDK is told about
+        // consent along with PlayerPrefs, the same way setGDPRConsent does on every toggle.
+        PlayerPrefs.SetInt("AnalyticsAllowed", 1);
+        AdManager.SetConsentGiven(true);
+        PlayerPrefs.SetInt("GDPRConsent", 1);
     }
 
 	/// <summary>

@@ -7,11 +7,15 @@ using Xunit;
 public class JobTests
 {
 	[Fact]
-	public void Start_HomeShowsScores_FirstLaunchShowsPrivacyPopupAndStoresDefaults()
+	public void Start_HomeShowsScores_FirstLaunchShowsPrivacyPopup_PlayStoresDefaults()
 	{
 		using var game = new GameHarness();
-		Assert.True(game.Any<GDPRManagerScript>().GDPRPopup.activeSelf);
+		var gdpr = game.Any<GDPRManagerScript>();
+		Assert.True(gdpr.GDPRPopup.activeSelf);
 		Assert.Equal(1, PlayerPrefs.GetInt("HaveShownGDPR"));
+		Assert.False(PlayerPrefs.HasKey("GDPRConsent") || PlayerPrefs.HasKey("AnalyticsAllowed")); // no choice made yet
+		Assert.Null(Tapdaq.AdManager.ConsentGiven);
+		game.Do(gdpr.closePopupAndPlay);
 		Assert.Equal(1, PlayerPrefs.GetInt("GDPRConsent"));
 		Assert.Equal(1, PlayerPrefs.GetInt("AnalyticsAllowed"));
 		Assert.True(Tapdaq.AdManager.ConsentGiven);
