@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// Builds the active level block. Every spawned cluster and rocket takes its own depth from
@@ -11,6 +12,7 @@ public class BlocksCreator : MonoBehaviour
 	//properties
     private GameLogic logic;
     private int depthCounter = 0;
+    private List<ClusterSpawnPoint> keptSpawnPoints;
 	
 	void Start ()
 	{
@@ -74,9 +76,10 @@ public class BlocksCreator : MonoBehaviour
         float rotationSpeed = 1;
         rotationSpeed = pBlock.rotationSpeed;
 
-        // One rocket is spawned per spawn point in the block, delayed by its index, so the third
-        // waits 2 × rocketDelay.
+        // One rocket is spawned per spawn point that SpawnClusters kept, in block order, delayed
+        // by its index, so the third waits 2 × rocketDelay.
         List<ClusterSpawnPoint> clusters = new List<ClusterSpawnPoint>(pBlock.GetComponentsInChildren<ClusterSpawnPoint>());
+        clusters.RemoveAll(c => !keptSpawnPoints.Contains(c));
         for (int i = 0; i < clusters.Count; i++)
         {
             float rosketDelay = i * logic.rocketDelay;
@@ -165,9 +168,7 @@ public class BlocksCreator : MonoBehaviour
 
         // Shuffling before trimming picks a random subset when there are more spawn points than
         // allowed rockets.
-        clusters.Sort((x, y) => {
-            return Random.value < 0.5f ? -1 : 1;
-        });
+        clusters = clusters.OrderBy(x => Random.value).ToList();
 
         // Get amount of rockets we can spawn, and spawn only up to this amount of rockets
         int sn = logic.rocketLimit - logic.rocketHits;
@@ -175,6 +176,7 @@ public class BlocksCreator : MonoBehaviour
         // sn is rocketLimit minus rocketHits. For example, a limit of 20 with 17 hits keeps at
         // most 3 spawn points.
         clusters = clusters.GetRange(0, sn < clusters.Count ? sn : clusters.Count);
+        keptSpawnPoints = clusters;
 
         //then we sort clusters to appear in time based on distance
         clusters.Sort(_testSort);

@@ -104,10 +104,7 @@ public class SoundEffectPlayer : MonoBehaviour
 		}
 		else
 		{
-			// Mute changes are dropped while the channel is still cooling down after a play.
-			if (_channels[channel].Timer >= _channels[channel].Cooldown) {
-				_channels[channel].enabled = enabled;
-			}
+			_channels[channel].enabled = enabled;
 		}
 	}
 

@@ -113,7 +113,7 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void SoundEffectPlayer_CooldownPerChannel_Muting_MuteDroppedWhileCoolingDown()
+	public void SoundEffectPlayer_CooldownPerChannel_Muting_MuteAppliedWhileCoolingDown()
 	{
 		using var game = Game();
 		var sfx = SoundEffectPlayer.Instance;
@@ -130,23 +130,19 @@ public class RuleTests
 		Play();
 		Assert.Equal(3, Plays());
 
-		sfx.SetChannelMuted(SoundEffectChannels.UI, false); // cooling down: dropped
+		sfx.SetChannelMuted(SoundEffectChannels.UI, false); // while cooling down
 		game.Run(0.6f);
 		Play();
-		Assert.Equal(4, Plays());
-		game.Run(0.6f);
-		sfx.SetChannelMuted(SoundEffectChannels.UI, false);
-		Play();
-		Assert.Equal(4, Plays());
+		Assert.Equal(3, Plays());
 
 		sfx.SetChannelsMuted(true);
 		Play();
-		Assert.Equal(5, Plays());
+		Assert.Equal(4, Plays());
 		sfx.SetChannelsMuted(false);
 		game.Run(0.6f);
 		Play(SoundEffectChannels.Game);
 		Play();
-		Assert.Equal(5, Plays());
+		Assert.Equal(4, Plays());
 	}
 
 	[Fact]
@@ -182,7 +178,7 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void SpawnClusters_KeepsAtMostRocketLimitMinusHitsSpawnPoints()
+	public void SpawnClustersAndRockets_KeepAtMostRocketLimitMinusHitsSpawnPoints()
 	{
 		using var game = Game("SCORE_CURRENT\t97\n");
 		game.Logic.rocketLimit = 98;
@@ -190,6 +186,7 @@ public class RuleTests
 		Assert.Equal(97, game.Logic.blockActive.levelMin);
 		Assert.Equal(2, game.Logic.blockActive.GetComponentsInChildren<ClusterSpawnPoint>().Length);
 		Assert.Single(game.Logic.clusterList);
+		Assert.Single(game.Logic.rocketList);
 	}
 
 	static bool ContinueOffered(GameHarness g)
