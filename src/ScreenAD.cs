@@ -138,7 +138,7 @@ public class ScreenAD : MonoBehaviour, IScreens	{
 
 			adOffline.gameObject.SetActive (false);
 		}
-		outTransition = true;
+		outTransition = false;
 
 		gameObject.SetActive (false);
 		displayIndex = 0;

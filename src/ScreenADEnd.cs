@@ -26,7 +26,7 @@ public class ScreenADEnd : MonoBehaviour, IScreens {
 		TweenAlpha.Begin (gameObject, 0.5f, 1, 0);
 		yield return new WaitForSeconds(0.5f);
 		
-		StartCoroutine (delayFinished());
+		StartCoroutine ("delayFinished");
 
 		inTransition = false;
 		clickBlock = false;
@@ -40,7 +40,7 @@ public class ScreenADEnd : MonoBehaviour, IScreens {
 		if (!outTransition) {
 			TweenAlpha.Begin (gameObject, 0.0f, 0, 0);
 		}
-		outTransition = true;
+		outTransition = false;
 		
 		gameObject.SetActive (false);
 	}

@@ -32,7 +32,7 @@ public class ScreenHUD : MonoBehaviour, IScreens
 	public void Show()
 	{
 		outTransition = false;
-		StopCoroutine(HideNow());
+		StopCoroutine("HideNow");
 		NGUITools.SetActive(gameObject, true);
 
 		StartCoroutine(ShowNow());
@@ -76,7 +76,7 @@ public class ScreenHUD : MonoBehaviour, IScreens
 		if (!gameObject.activeSelf)
 			return;
 
-		StartCoroutine(HideNow());
+		StartCoroutine("HideNow");
 	}
 
 	protected virtual IEnumerator HideNow()

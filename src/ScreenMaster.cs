@@ -116,7 +116,7 @@ public class ScreenMaster : MonoBehaviour, IScreens
 		{
 			gameObject.GetComponent<UIPanel>().alpha = 0f;
 		}
-		outTransition = true;
+		outTransition = false;
 
 		gameObject.SetActive(false);
 	}
@@ -182,6 +182,8 @@ public class ScreenMaster : MonoBehaviour, IScreens
 
 	public void ClickClose()
 	{
+		if (clickBlock)
+			return;
 		clickBlock = true;
 		SoundEffectPlayer.Instance.PlayWithCooldown(0.03f, PrefabAudioManager.Instance.click, SoundEffectChannels.Game, 0.2f);
 		Hide();

@@ -148,7 +148,7 @@ public class MenuTests
 		game.Do(master.ClickClose);
 		game.Until(() => game.Logged("reset complete"), 5, "the reset");
 		home = game.Home();
-		Assert.False(master.IsActive());
+		Assert.False(master.IsActive() || master.OutTransition());
 		Assert.Equal(1.5f, game.Logic.rocketMoveSpeedDefault);
 		Assert.Equal("g_home-arrow-0", home.imgArrow[0].GetComponentInChildren<UISprite>().spriteName);
 	}
