@@ -151,7 +151,7 @@ public class BlocksCreator : MonoBehaviour
                 IRocket r2 = logic.rocketList[j];
                 if(rocket != r2)
                 {
-                    Physics2D.IgnoreCollision(rocket.gameObject1.GetComponent<BoxCollider2D>(), r2.gameObject1.GetComponent<BoxCollider2D>());
+                    Physics2D.IgnoreCollision(rocket.gameObject.GetComponent<BoxCollider2D>(), r2.gameObject.GetComponent<BoxCollider2D>());
                 }
             }
         }

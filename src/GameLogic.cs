@@ -390,7 +390,7 @@ public class GameLogic : AbstractStateMachineHolder {
 	public void TriggerRocket() {
 		GamePlayState state = statemachine.currentState as GamePlayState;
 		if( ( state != null ) && ( activeRocket != null ) && ( activeRocket.isReleased == false )
-			&& activeRocket.isInteractionEnabled && activeRocket.gameObject1.GetComponent<Renderer>().isVisible ) {
+			&& activeRocket.isInteractionEnabled && activeRocket.gameObject.GetComponent<Renderer>().isVisible ) {
 			activeRocket.Release ();
 		}
 	}

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public interface IRocket
 {
-	GameObject gameObject1 { get; }
+	GameObject gameObject { get; }
 	bool isReleased { get; }
 	bool isFinished { get; }
 	bool isChild { get; }

@@ -74,14 +74,6 @@ public class Rocket : MonoBehaviour, IRocket
 	}
 	private Vector3[] _path;
 
-	public GameObject gameObject1
-	{
-		get
-		{
-			return this.gameObject;
-		}
-	}
-
 	private void Awake()
 	{
 		sprites = GetComponentsInChildren<UISprite>();
