@@ -48,14 +48,14 @@ public class GameOverState : GameBaseState
         }
 
         // Level Replay (index: 1)
-        if (logic.screenScore.ScreenIndex() == 1)
+        if (logic.screenScore.ScreenIndex() == (int)ScreenIndex.Restart)
         {
             GameSettings.Instance.GameReplay = true;
 
             return new GameRestartState(logic);
         }
         // Level Again (index: 2)
-        else if (logic.screenScore.ScreenIndex() == 2)
+        else if (logic.screenScore.ScreenIndex() == (int)ScreenIndex.Game)
         { 
             logic.failedGame = false;
             logic.purchaseContinueGame = true;
@@ -69,7 +69,7 @@ public class GameOverState : GameBaseState
             return new GameRestartState(logic);
         } 
         // Unlock and restart (index: 4)
-        else if(logic.screenScore.ScreenIndex() == 4)
+        else if(logic.screenScore.ScreenIndex() == (int)ScreenIndex.Unlocker)
         {
             if(GameSettings.adWhenSave)
             {
