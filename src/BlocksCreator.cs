@@ -82,7 +82,7 @@ public class BlocksCreator : MonoBehaviour
         clusters.RemoveAll(c => !keptSpawnPoints.Contains(c));
         for (int i = 0; i < clusters.Count; i++)
         {
-            float rosketDelay = i * logic.rocketDelay;
+            float rocketDelay = i * logic.rocketDelay;
 
             ClusterSpawnPoint.ClusterType cType = clusters[i].type;
             GameObject instantiatedItem;
@@ -93,12 +93,12 @@ public class BlocksCreator : MonoBehaviour
             if (clusters[i].type == ClusterSpawnPoint.ClusterType.DoubleNormal || clusters[i].type == ClusterSpawnPoint.ClusterType.DoubleRotate || clusters[i].type == ClusterSpawnPoint.ClusterType.TrippleNormal || clusters[i].type == ClusterSpawnPoint.ClusterType.TrippleRotate)
             {
                 string ctype = clusters[i].type == ClusterSpawnPoint.ClusterType.DoubleNormal || clusters[i].type == ClusterSpawnPoint.ClusterType.DoubleRotate ? "Rocket Double" : "Rocket Tripple";
-                int num = clusters[i].type == ClusterSpawnPoint.ClusterType.DoubleNormal || clusters[i].type == ClusterSpawnPoint.ClusterType.DoubleRotate ? 2 : 3;
+                int childCount = clusters[i].type == ClusterSpawnPoint.ClusterType.DoubleNormal || clusters[i].type == ClusterSpawnPoint.ClusterType.DoubleRotate ? 2 : 3;
 
                 instantiatedItem = ResourcePool.Fetch(ctype, spawnPosition, Quaternion.identity, pBlock.transform);
                 rckt = instantiatedItem.GetComponent<RocketMultiple>();
 
-                for (int j = 0; j < num; j++)
+                for (int j = 0; j < childCount; j++)
                 {
                     var instantiatedItemChild = ResourcePool.Fetch("Rocket", spawnPosition, Quaternion.identity, pBlock.transform);
                     var rcktChild = instantiatedItemChild.GetComponent<Rocket>();
@@ -106,7 +106,7 @@ public class BlocksCreator : MonoBehaviour
                     rcktChild.Boot(
                         pBlock.path, 
                         cType, 
-                        rosketDelay, 
+                        rocketDelay, 
                         rocketSpeed, 
                         logic.rocketReleaseSpeedRelease, 
                         rotationSpeed, 
@@ -127,7 +127,7 @@ public class BlocksCreator : MonoBehaviour
             rckt.Boot(
                 pBlock.path, 
                 cType, 
-                rosketDelay, 
+                rocketDelay, 
                 rocketSpeed, 
                 logic.rocketReleaseSpeedRelease, 
                 rotationSpeed, 
@@ -179,7 +179,7 @@ public class BlocksCreator : MonoBehaviour
         keptSpawnPoints = clusters;
 
         //then we sort clusters to appear in time based on distance
-        clusters.Sort(_testSort);
+        clusters.Sort(SortByProgress);
 
         for (int i = 0; i < clusters.Count; i++)
         {
@@ -215,9 +215,9 @@ public class BlocksCreator : MonoBehaviour
             instantiatedItem.transform.Rotate(Vector3.forward, randrot);
 
 
-            var n = instantiatedItem.GetComponent<Cluster>();
-            n.Boot(clusterDelayTotal, cType, size, depthCounter++);
-            logic.clusterList.Add(n);
+            var cluster = instantiatedItem.GetComponent<Cluster>();
+            cluster.Boot(clusterDelayTotal, cType, size, depthCounter++);
+            logic.clusterList.Add(cluster);
             //
             // Double
             //
@@ -235,9 +235,9 @@ public class BlocksCreator : MonoBehaviour
 				}
 				
                 instantiatedItem = ResourcePool.Fetch("Cluster " + size, pos, Quaternion.identity, pBlock.transform);
-                n = instantiatedItem.GetComponent<Cluster>();
-                n.Boot(clusterDelayTotal, cType, size, depthCounter++);
-                logic.clusterList.Add(n);
+                cluster = instantiatedItem.GetComponent<Cluster>();
+                cluster.Boot(clusterDelayTotal, cType, size, depthCounter++);
+                logic.clusterList.Add(cluster);
             }
 			
 			//
@@ -258,9 +258,9 @@ public class BlocksCreator : MonoBehaviour
 				}
 				
                 instantiatedItem = ResourcePool.Fetch("Cluster " + size, pos, Quaternion.identity, pBlock.transform);
-                n = instantiatedItem.GetComponent<Cluster>();
-                n.Boot(clusterDelayTotal, cType, size, depthCounter++);
-                logic.clusterList.Add(n);
+                cluster = instantiatedItem.GetComponent<Cluster>();
+                cluster.Boot(clusterDelayTotal, cType, size, depthCounter++);
+                logic.clusterList.Add(cluster);
             }
 
             yield return null;
@@ -271,7 +271,7 @@ public class BlocksCreator : MonoBehaviour
     /// <summary>
     /// Orders by progressFrom ascending, so points earlier on the path appear first.
     /// </summary>
-    private int _testSort(ClusterSpawnPoint pItem1, ClusterSpawnPoint pItem2)
+    private int SortByProgress(ClusterSpawnPoint pItem1, ClusterSpawnPoint pItem2)
     {
         return pItem1.progressFrom.CompareTo(pItem2.progressFrom);
     }

@@ -8,7 +8,7 @@ public class ChangeLanguage
     /// The rate dialog texts are read after CurrentLanguage is set, so they come out in the newly
     /// chosen language.
     /// </summary>
-    public static void setLangauge(string lang)
+    public static void setLanguage(string lang)
     {
         //store Language
         PlayerPrefs.SetString("LANGUAGE", lang);

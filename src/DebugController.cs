@@ -19,18 +19,18 @@ public class DebugController : MonoBehaviour
 
         //search block
         List<LevelBlock> validLevels = new List<LevelBlock>();
-        foreach(LevelBlock z in gmL.blockList)
+        foreach(LevelBlock block in gmL.blockList)
         {
 
-            if (rockets >= z.levelMin && rockets <= z.levelMax)
+            if (rockets >= block.levelMin && rockets <= block.levelMax)
             {
-                validLevels.Add(z);
+                validLevels.Add(block);
             }
         }
 
         // Needs at least one matching block, since Random.Range(0, n) returns 0 to n−1.
-        int num = UnityEngine.Random.Range(0, validLevels.Count);
-        LevelBlock selectedBlock = validLevels[num];
+        int index = UnityEngine.Random.Range(0, validLevels.Count);
+        LevelBlock selectedBlock = validLevels[index];
 
         Debug.Log("Select Block:  valids: " + validLevels.Count + " . total: " + gmL.blockList.Length + ", min: " + selectedBlock.levelMin);
 

@@ -154,7 +154,7 @@ public class GameLogic : AbstractStateMachineHolder {
 				break;
 			}
 		}
-		ChangeLanguage.setLangauge( lang );
+		ChangeLanguage.setLanguage( lang );
 
 		// Setup game logic
 		rocketList = new List<IRocket>();
@@ -292,12 +292,12 @@ public class GameLogic : AbstractStateMachineHolder {
 	IEnumerator SetActiveRocketDelay( float delay ) {
 		yield return new WaitForSeconds(delay);
 		for( int i = 0; i < rocketList.Count; i++ ) {
-			IRocket result = rocketList[i];
-			if( result == null || result.isFinished == true )
+			IRocket rocket = rocketList[i];
+			if( rocket == null || rocket.isFinished == true )
 				continue;
 
-			if( result.isChild == false ) {
-				activeRocket = result;
+			if( rocket.isChild == false ) {
+				activeRocket = rocket;
 				break;
 			}
 		}

@@ -287,18 +287,18 @@ public class ScreenSideMenu : MonoBehaviour
 		if(setLanguage != null)
 		{
 			activeLanguage = setLanguage;
-			ChangeLanguage.setLangauge(activeLanguage);
+			ChangeLanguage.setLanguage(activeLanguage);
 		}
 		
-		int setLangaugeIndex = 0;
+		int setLanguageIndex = 0;
 		
 		switch (activeLanguage)
 		{
 			case "English":
-				setLangaugeIndex = 0;
+				setLanguageIndex = 0;
 				break;
 			case "Swedish":
-				setLangaugeIndex = 1;
+				setLanguageIndex = 1;
 				break;
 		}
 		
@@ -306,7 +306,7 @@ public class ScreenSideMenu : MonoBehaviour
 		
 		for(int i = 0; i < btnLanguages.Length; i++)
 		{
-			bool isSelectedIndex = i == setLangaugeIndex;
+			bool isSelectedIndex = i == setLanguageIndex;
 			btnLanguages[i].GetComponentInChildren<UISprite>().spriteName = isSelectedIndex ? "g_home-radio-on" : "g_home-radio-off";
 		}
 	}

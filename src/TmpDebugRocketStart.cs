@@ -65,9 +65,9 @@ public class TmpDebugRocketStart : MonoBehaviour {
             if (GUI.Button(new Rect(Screen.width / 2 - w / 2 + w / 2, Screen.height - h - spacing, w / 2, h), "Set value") || this.keyForceUpdate)
             {
                 this.keyForceUpdate = false;
-                DebugController gc = UnityEngine.Object.FindObjectOfType(typeof(DebugController)) as DebugController;
-                gc.rockets = currentValue;
-                gc.SetRockets();
+                DebugController debugController = UnityEngine.Object.FindObjectOfType(typeof(DebugController)) as DebugController;
+                debugController.rockets = currentValue;
+                debugController.SetRockets();
             }
 
             if (GUI.Button(new Rect(Screen.width - w / 2, Screen.height - h - spacing, w / 2, h), "Clear all data"))

@@ -204,7 +204,7 @@ public class RuleTests
 	{
 		string save = I2.Loc.LocalizationManager.GetTermTranslation("score_feedback_save");
 		var info = g.Any<ScreenScore>().txtInfo[0];
-		return Enumerable.Range(0, 30).Any(_ => { ChangeLanguage.setLangauge("English"); return info.text == save; });
+		return Enumerable.Range(0, 30).Any(_ => { ChangeLanguage.setLanguage("English"); return info.text == save; });
 	}
 
 	[Fact]
