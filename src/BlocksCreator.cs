@@ -68,13 +68,11 @@ public class BlocksCreator : MonoBehaviour
         
         // Path speed is block distance times the default move speed times the block's speed
         // offset. For example, distance 10, default 0.2 and offset 1.5 give 3.
-        float rSpeed = 1;
-        rSpeed = pBlock.speedOffset;
+        float rSpeed = pBlock.speedOffset;
         float rocketSpeed = pBlock.Distance * logic.rocketMoveSpeedDefault * rSpeed;
 		float rocketSize=1f;
 
-        float rotationSpeed = 1;
-        rotationSpeed = pBlock.rotationSpeed;
+        float rotationSpeed = pBlock.rotationSpeed;
 
         // One rocket is spawned per spawn point that SpawnClusters kept, in block order, delayed
         // by its index, so the third waits 2 × rocketDelay.

@@ -10,8 +10,6 @@ public class ButtonHelper
 	{
 		UIButton t = go.GetComponent<UIButton>();
 		Color c = t.defaultColor;
-		
-		c = t.defaultColor;
 		c.a = 1f;
 		t.defaultColor = c;		
 		

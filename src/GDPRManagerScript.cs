@@ -180,9 +180,8 @@ public class GDPRManagerScript : MonoBehaviour {
 			Application.runInBackground = true;
 		}
         Debug.Log("Should open a webpage");
-        string url = string.Empty;
-        url = "http://studio.example/policy/";
-        if (url.ToString() != string.Empty.ToString())
+        string url = "http://studio.example/policy/";
+        if (url != string.Empty)
         {
 			Application.OpenURL(url);
         }

@@ -243,26 +243,22 @@ public class Rocket : MonoBehaviour, IRocket
 				Vector3 epos = pCollider.transform.position;
 				epos.z = 0f;
 
-				int num = 1;
-				GameObject go = ResourcePool.Fetch("Cluster Explosion " + num, epos, Quaternion.identity);
+				GameObject go = ResourcePool.Fetch("Cluster Explosion 1", epos, Quaternion.identity);
 				go.GetComponent<ClusterExplosion>().Run(clusterSize);
 
 				Vector3 epos2 = epos + (Random.insideUnitSphere * .12f);
-				num = 2;
-				go = ResourcePool.Fetch("Cluster Explosion " + num, epos2, Quaternion.identity);
+				go = ResourcePool.Fetch("Cluster Explosion 2", epos2, Quaternion.identity);
 				go.GetComponent<ClusterExplosion>().Run(clusterSize);
 
 				Vector3 epos3 = epos + (Random.insideUnitSphere * .12f);
-				num = 3;
-				go = ResourcePool.Fetch("Cluster Explosion " + num, epos3, Quaternion.identity);
+				go = ResourcePool.Fetch("Cluster Explosion 3", epos3, Quaternion.identity);
 				go.GetComponent<ClusterExplosion>().Run(clusterSize);
 			}
 			else
 			{
 				Vector3 epos = pCollider.transform.position;
 				epos.z = 2f;
-				int num = Random.Range(1, 4);
-				GameObject go = ResourcePool.Fetch("Cluster Explosion " + num, epos, Quaternion.identity);
+				GameObject go = ResourcePool.Fetch("Cluster Explosion " + Random.Range(1, 4), epos, Quaternion.identity);
 				go.GetComponent<ClusterExplosion>().Run(clusterSize);
 			}
 

@@ -167,32 +167,28 @@ public class ScreenAD : MonoBehaviour, IScreens	{
 	}
 
 	public void ClickAdPebble () {
-		string link = string.Empty;
-		link = "market://details?id=com.example.pebbleuniversefree";
+		string link = "market://details?id=com.example.pebbleuniversefree";
 
 		Debug.Log ("Surf to ad link " + link);
 		Application.OpenURL (link);
 	}
 
 	public void ClickAdFirst () {
-		string link = string.Empty;
-		link = "https://itunes.apple.com/app/idAPP_ID_FIRST_LETTER";
+		string link = "https://itunes.apple.com/app/idAPP_ID_FIRST_LETTER";
 
 		Debug.Log ("Surf to ad link " + link);
 		Application.OpenURL (link);
 	}
 
 	public void ClickAdPukk () {
-		string link = string.Empty;
-		link = "https://itunes.apple.com/app/idAPP_ID_PUKK";
+		string link = "https://itunes.apple.com/app/idAPP_ID_PUKK";
 
 		Debug.Log ("Surf to ad link " + link);
 		Application.OpenURL (link);
 	}
 
 	public void ClickAdAZ () {
-		string link = string.Empty;
-		link = "https://play.google.com/store/apps/details?id=com.example.azrockets";
+		string link = "https://play.google.com/store/apps/details?id=com.example.azrockets";
 		
 		Debug.Log ("Surf to ad link " + link);
 		Application.OpenURL (link);

@@ -60,7 +60,7 @@ public class TmpDebugRocketStart : MonoBehaviour {
 
             Rect rect = new Rect(Screen.width / 2 - w / 2, Screen.height - (h * 2) - (spacing*2), w, h);
             // The slider range matches the d-pad clamp of 0 to 98.
-            currentValue = (int) GUI.HorizontalSlider(rect, (float) currentValue, 0, 98);
+            currentValue = (int) GUI.HorizontalSlider(rect, currentValue, 0, 98);
             GUI.Label(new Rect(Screen.width / 2 - w / 2, Screen.height - h - 10, w / 2, h), "Rocket " + currentValue);
             if (GUI.Button(new Rect(Screen.width / 2 - w / 2 + w / 2, Screen.height - h - spacing, w / 2, h), "Set value") || this.keyForceUpdate)
             {
