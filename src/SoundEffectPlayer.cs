@@ -100,12 +100,8 @@ public class SoundEffectPlayer : MonoBehaviour
 		if (!_channels.ContainsKey(channel))
 		{
 			_channels[channel] = new PlayChannel();
-			_channels[channel].enabled = enabled;
 		}
-		else
-		{
-			_channels[channel].enabled = enabled;
-		}
+		_channels[channel].enabled = enabled;
 	}
 
 	public void SetChannelsMuted(bool enabled)
