@@ -16,8 +16,8 @@ public class RocketMultiple : Rocket
 	{
 		base.Boot(pPath, cType, pDelay, pMoveTime, pMoveSpeed, pRotationSpeed, pReleaseSpeedMultiplier, pSize, pDepth, pIsChild);
 		List<IRocket> list = (FindObjectOfType(typeof(GameLogic)) as GameLogic).rocketList;
-		int num = rocketType == typeRocketDefault.Tripple ? 3 : 2;
-		children = list.GetRange(list.Count - num, num).ConvertAll(r => (Rocket)r);
+		int childCount = rocketType == typeRocketDefault.Tripple ? 3 : 2;
+		children = list.GetRange(list.Count - childCount, childCount).ConvertAll(r => (Rocket)r);
 		OnTrigger = LaunchChildren;
 	}
 
